@@ -128,7 +128,7 @@ namespace BelbeRo
             foreach (KeyboardKeyCode k in System.Enum.GetValues(typeof(KeyboardKeyCode)))
             {
                 if (k == KeyboardKeyCode.None) continue;
-                if (UnityEngine.Input.GetKeyDown(k)) return k;
+                if (UnityEngine.Input.GetKeyDown((KeyCode)k)) return k;
             }
             return KeyboardKeyCode.None;
         }
@@ -137,7 +137,7 @@ namespace BelbeRo
             foreach (KeyboardKeyCode k in System.Enum.GetValues(typeof(KeyboardKeyCode)))
             {
                 if (k == KeyboardKeyCode.None) continue;
-                if (UnityEngine.Input.GetKey(k)) return k;
+                if (UnityEngine.Input.GetKey((KeyCode)k)) return k;
             }
             return KeyboardKeyCode.None;
         }
@@ -146,21 +146,21 @@ namespace BelbeRo
             foreach (KeyboardKeyCode k in System.Enum.GetValues(typeof(KeyboardKeyCode)))
             {
                 if (k == KeyboardKeyCode.None) continue;
-                if (UnityEngine.Input.GetKeyUp(k)) return k;
+                if (UnityEngine.Input.GetKeyUp((KeyCode)k)) return k;
             }
             return KeyboardKeyCode.None;
         }
         public static bool GetKeyboardKeyDown(KeyboardKeyCode keyCode)
         {
-            return UnityEngine.Input.GetKeyDown(keyCode);
+            return UnityEngine.Input.GetKeyDown((KeyCode)keyCode);
         }
         public static bool GetKeyboardKey(KeyboardKeyCode keyCode)
         {
-            return UnityEngine.Input.GetKey(keyCode);
+            return UnityEngine.Input.GetKey((KeyCode)keyCode);
         }
         public static bool GetKeyboardKeyUp(KeyboardKeyCode keyCode)
         {
-            return UnityEngine.Input.GetKeyUp(keyCode);
+            return UnityEngine.Input.GetKeyUp((KeyCode)keyCode);
         }
         /// <summary>
         /// Keys held down count, not only keys pressed this frame, so a key held for many frames
@@ -207,7 +207,7 @@ namespace BelbeRo
             foreach (MouseKeyCode k in System.Enum.GetValues(typeof(MouseKeyCode)))
             {
                 if (k == MouseKeyCode.None) continue;
-                if (UnityEngine.Input.GetKeyDown(k)) return k;
+                if (UnityEngine.Input.GetKeyDown((KeyCode)k)) return k;
             }
             return MouseKeyCode.None;
         }
@@ -216,7 +216,7 @@ namespace BelbeRo
             foreach (MouseKeyCode k in System.Enum.GetValues(typeof(MouseKeyCode)))
             {
                 if (k == MouseKeyCode.None) continue;
-                if (UnityEngine.Input.GetKey(k)) return k;
+                if (UnityEngine.Input.GetKey((KeyCode)k)) return k;
             }
             return MouseKeyCode.None;
         }
@@ -225,21 +225,21 @@ namespace BelbeRo
             foreach (MouseKeyCode k in System.Enum.GetValues(typeof(MouseKeyCode)))
             {
                 if (k == MouseKeyCode.None) continue;
-                if (UnityEngine.Input.GetKeyUp(k)) return k;
+                if (UnityEngine.Input.GetKeyUp((KeyCode)k)) return k;
             }
             return MouseKeyCode.None;
         }
         public static bool GetMouseKeyDown(MouseKeyCode mouseKeyCode)
         {
-            return UnityEngine.Input.GetKeyDown(mouseKeyCode);
+            return UnityEngine.Input.GetKeyDown((KeyCode)mouseKeyCode);
         }
         public static bool GetMouseKey(MouseKeyCode mouseKeyCode)
         {
-            return UnityEngine.Input.GetKey(mouseKeyCode);
+            return UnityEngine.Input.GetKey((KeyCode)mouseKeyCode);
         }
         public static bool GetMouseKeyUp(MouseKeyCode mouseKeyCode)
         {
-            return UnityEngine.Input.GetKeyUp(mouseKeyCode);
+            return UnityEngine.Input.GetKeyUp((KeyCode)mouseKeyCode);
         }
         /// <summary>
         /// Scroll, movement or a held mouse button each count as mouse use, so AnyInput is true on

@@ -3,9 +3,9 @@ using System;
 namespace BelbeRo
 {
     /// <summary>
-    /// This custom Attribute allow this class to be used as the trigger of the InputAction.
+    /// This custom Attribute allow this method to be used as the trigger of the InputAction.
     /// </summary>
-    [AttributeUsage(AttributeTargets.Class, Inherited = false)]
+    [AttributeUsage(AttributeTargets.Method, Inherited = false)]
     public class InputActionTriggerAttribute : Attribute
     {
     }

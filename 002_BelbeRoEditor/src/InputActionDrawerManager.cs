@@ -101,7 +101,7 @@ namespace BelbeRo.Editor
         /// </summary>
         /// <param name="typeClass"></param>
         /// <param name="parameters"></param>
-        public static void DrawInspectorGUI(Type typeClass, object[] parameters)
+        public static void DrawInspectorGUI(Type typeClass, params object[] parameters)
         {
             if (drawerMapping.ContainsKey(typeClass) == false) return;
 
@@ -116,7 +116,7 @@ namespace BelbeRo.Editor
         /// <param name="typeClass"></param>
         /// <param name="parameters"></param>
         /// <returns></returns>
-        public static float GetPropertyHeight(Type typeClass, object[] parameters)
+        public static float GetPropertyHeight(Type typeClass, params object[] parameters)
         {
             // Types without a registered drawer take one line, e.g. about 18 px with the default
             // editor skin.

@@ -98,7 +98,7 @@ namespace BelbeRo.Editor
 
         public void ReparentBinding(int bindingParentID, int bindingID, int targetParentID)
         {
-            InputActionElement parent = target.Actions.Find(e => e.ID.Equals(bindingParentID));
+            InputActionElement parent = this.target.Actions.Find(e => e.ID.Equals(bindingParentID));
             // parent is not null-checked; an unknown bindingParentID throws here.
             InputBindingElement toParentAndChild = parent.Children.Find(e => e.ID.Equals(bindingID)) as InputBindingElement;
 
@@ -133,9 +133,8 @@ namespace BelbeRo.Editor
                 return;
             }
 
-            // The copy is inserted before the original is removed. Remove then deletes the first
-            // match, which inside the same parent can be the new copy when targetIndex comes
-            // before the old position.
+            // The copy is inserted before the original is removed; inside the same parent the
+            // original then comes after the copy when targetIndex is at or before the old position.
             if (targetParentID == parent.ID)
             {
                 parent.Children.Insert(targetIndex, toParentAndChild);
@@ -152,8 +151,8 @@ namespace BelbeRo.Editor
                 target.Children.Insert(targetIndex, toParentAndChild);
                 target.Bindings.Insert(targetIndex, toParentAndChild);
             }
-            parent.Children.Remove(toParentAndChild);
-            parent.Bindings.Remove(toParentAndChild);
+            parent.Children.RemoveAt(parent.Children.IndexOf(toParentAndChild) == targetIndex ? parent.Children.LastIndexOf(toParentAndChild) : parent.Children.IndexOf(toParentAndChild));
+            parent.Bindings.RemoveAt(parent.Bindings.IndexOf(toParentAndChild) == targetIndex ? parent.Bindings.LastIndexOf(toParentAndChild) : parent.Bindings.IndexOf(toParentAndChild));
         }
 
         public void MoveAction(int actionID, int targetIndex)

@@ -12,7 +12,7 @@ namespace BelbeRo.Editor
         /// Cuts a strip of the given height off the top of other and shrinks other to the rest.
         /// Example: (y 0, h 100) with 20 -&gt; result y 0 h 20, other y 20 h 80.
         /// </summary>
-        public static Rect GetHeightRectFromOther(ref Rect other, float height)
+        public static Rect GetHeightRectFromOther(ref this Rect other, float height)
         {
             Rect result = other;
             result.height = height;
@@ -24,7 +24,7 @@ namespace BelbeRo.Editor
         /// <summary>
         /// Same as above but from the bottom; other keeps its y and only loses height.
         /// </summary>
-        public static Rect GetBottomHeightRectFromOther(ref Rect other, float height)
+        public static Rect GetBottomHeightRectFromOther(ref this Rect other, float height)
         {
             Rect result = new Rect(other);
             result.y = other.y + (other.height - height);
@@ -32,7 +32,7 @@ namespace BelbeRo.Editor
             other.height -= height;
             return result;
         }
-        public static Rect GetWidthRectFromOther(ref Rect other, float width)
+        public static Rect GetWidthRectFromOther(ref this Rect other, float width)
         {
             Rect result = other;
             result.width = width;
@@ -45,7 +45,7 @@ namespace BelbeRo.Editor
         /// Cuts from the right edge, e.g. xMax 200 with width 50 -&gt; result x 150; other keeps
         /// its x.
         /// </summary>
-        public static Rect GetRightWinthRectFromOther(ref Rect other, float width)
+        public static Rect GetRightWinthRectFromOther(ref this Rect other, float width)
         {
             Rect result = other;
             result.x = other.xMax - width;
