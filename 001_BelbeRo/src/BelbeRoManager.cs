@@ -158,6 +158,9 @@ namespace BelbeRo
         //Get all raw value.
         public InputAxisInfo[] GetAxisInfoInput(InputActionBase action)
         {
+            // An axis action's marked method reads its value; its raw readings come from GetAxisInfo.
+            if (action is InputAxisBase axisAction)
+                return axisAction.GetAxisInfo();
             if (triggerDict.ContainsKey(action))
             {
                 return (InputAxisInfo[])triggerDict[action].Invoke(action, new object[0]);

@@ -168,7 +168,7 @@ namespace BelbeRo
         }
         public void AddCombo(List<BindingButton> btns)
         {
-            combos.Add(new Combo());
+            combos.Add(new Combo { Buttons = btns });
         }
         /// <summary>
         /// Indexes out of range are ignored silently.

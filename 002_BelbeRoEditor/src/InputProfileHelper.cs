@@ -238,6 +238,8 @@ namespace BelbeRo.Editor
         {
             foreach (InputActionElement action in target.Actions)
             {
+                // Every helper made on the profile links it anew, so the links of an earlier one go first.
+                action.Children = new List<TreeElement>();
                 foreach (InputBindingElement binding in action.Bindings)
                 {
                     action.AddChild(binding);

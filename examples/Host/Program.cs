@@ -179,7 +179,9 @@ namespace Host
             var component = (MonoBehaviour)go.AddComponent(type);
             if (args.Count > 1)
             {
-                UnityEngine.Object asset = Asset(args[1]);
+                // Entering play mode reloads the scripts: the asset comes back from its serialized state.
+                UnityEngine.Object asset = ScriptableObject.CreateInstance(Asset(args[1]).GetType());
+                JsonUtility.FromJsonOverwrite(JsonUtility.ToJson(Asset(args[1])), asset);
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     if (field.FieldType.IsInstanceOfType(asset)) field.SetValue(component, asset);
             }

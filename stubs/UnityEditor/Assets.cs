@@ -85,11 +85,12 @@ namespace UnityEditor
 
     public static class EditorApplication
     {
-        /// <summary>The types of the loaded assemblies, where the editor looks for attributes.</summary>
+        /// <summary>The types of the loaded assemblies built against Unity (those referencing UnityEngine), where the editor looks for attributes.</summary>
         internal static IEnumerable<Type> AllTypes()
         {
             foreach (Assembly assembly in AppDomain.CurrentDomain.GetAssemblies())
             {
+                if (!assembly.GetReferencedAssemblies().Any(a => a.Name == "UnityEngine")) continue;
                 Type[] types;
                 try { types = assembly.GetTypes(); }
                 catch (ReflectionTypeLoadException e) { types = e.Types; }

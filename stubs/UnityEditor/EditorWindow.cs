@@ -2,6 +2,9 @@
 // Host-side: EditorWindow.windows (the open windows, the last one in front) and EditorWindow.front;
 // window.gui.screen is what the window's last pass drew, window.notification what it last showed;
 // the host delivers an input event with front.SendEvent(e) and then calls Repaint() to redraw.
+// As Unity lays out before each event, a window's first event is preceded by a Layout pass, so that its
+// layout rows already have their widths; a MouseDown takes keyboard focus from the focused field unless
+// it lands on that field.
 // InspectorWindow.Inspect(obj) shows an object's inspector as the front window.
 using System;
 using System.Collections.Generic;
@@ -19,6 +22,7 @@ namespace UnityEditor
         public readonly GUIState gui = new GUIState();
         internal readonly Dictionary<int, int> picks = new Dictionary<int, int>();
         public string notification;
+        private bool laidOut;
 
         public Rect position { get; set; } = new Rect(0, 0, 800, 500);
         public Vector2 minSize { get; set; }
@@ -74,7 +78,13 @@ namespace UnityEditor
         private void Deliver(Event e)
         {
             if (!windows.Contains(this)) return;
+            if (!laidOut)
+            {
+                laidOut = true;
+                Deliver(new Event { type = EventType.Layout });
+            }
             if (e.type == EventType.MouseDown || e.type == EventType.KeyDown || e.type == EventType.ContextClick) notification = null;
+            if (e.type == EventType.MouseDown) gui.keyboardControl = 0;
             Event previous = Event.current;
             current = this;
             gui.BeginPass(new Rect(0, 0, position.width, position.height));
@@ -82,6 +92,11 @@ namespace UnityEditor
             try
             {
                 DrawGUI();
+            }
+            catch (Exception exception)
+            {
+                // As in Unity, an exception in a pass is logged and the editor goes on.
+                Debug.LogError(exception.InnerException ?? exception);
             }
             finally
             {

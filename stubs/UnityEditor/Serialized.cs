@@ -147,7 +147,10 @@ namespace UnityEditor
             return editor;
         }
 
-        /// <summary>An editable field for each serialized field that is not [HideInInspector]; a text area for [TextArea].</summary>
+        /// <summary>
+        /// An editable field for each serialized string field that is not [HideInInspector], a text area for
+        /// [TextArea]; strings are all that the project's assets show.
+        /// </summary>
         public virtual void OnInspectorGUI()
         {
             foreach (FieldInfo field in JsonUtility.SerializedFields(target.GetType()))

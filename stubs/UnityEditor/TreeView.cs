@@ -3,16 +3,17 @@
 // are stacked from the top of the rect, each GetCustomRowHeight high. A row with children draws a foldout
 // ("[+] name" collapsed, "[-] name" expanded) that a click toggles. A MouseDown on a row selects it and then
 // calls SingleClickedItem (DoubleClickedItem with clickCount 2); a ContextClick calls ContextClickedItem and,
-// while the event is unused, ContextClicked. A rename shows a text field on its row holding the name, all selected: typing edits it, Return
-// accepts and Escape refuses. A MouseDrag from a row starts a drag; DragPerform drops it on the row under the
-// mouse (its middle: UponItem; its upper or lower quarter: BetweenItems) or below the rows (OutsideItems).
+// while the event is unused, ContextClicked. A rename shows a text field on its row holding the name, all
+// selected: typing edits it, Return accepts and Escape refuses. A MouseDrag from a row starts a drag;
+// DragPerform drops it on the row under the mouse (its middle: UponItem; its upper or lower quarter:
+// BetweenItems) or below the rows (OutsideItems).
 using System;
 using System.Collections.Generic;
 using UnityEngine;
 
 namespace UnityEditor
 {
-    public enum DragAndDropVisualMode { None, Copy, Link, Move, Generic, Rejected }
+    public enum DragAndDropVisualMode { None, Move }
 
     public static class DragAndDrop
     {
@@ -71,7 +72,6 @@ namespace UnityEditor.IMGUI.Controls
         {
             public TreeViewItem item;
             public Rect rowRect;
-            public int row;
             public bool selected;
             public bool focused;
         }
@@ -289,7 +289,7 @@ namespace UnityEditor.IMGUI.Controls
                 if (item == renaming)
                     GUIState.Record("field", "Rename", renameText, rowRects[i]);
                 else
-                    RowGUI(new RowGUIArgs { item = item, rowRect = rowRects[i], row = i, selected = state.selectedIDs.Contains(item.id), focused = true });
+                    RowGUI(new RowGUIArgs { item = item, rowRect = rowRects[i], selected = state.selectedIDs.Contains(item.id), focused = true });
             }
         }
 

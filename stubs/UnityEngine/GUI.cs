@@ -9,7 +9,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-    public enum EventType { MouseDown, MouseUp, MouseDrag, KeyDown, KeyUp, Repaint, Layout, DragUpdated, DragPerform, Used, ExecuteCommand, ContextClick }
+    public enum EventType { MouseDown, MouseUp, MouseDrag, KeyDown, KeyUp, Repaint, Layout, DragPerform, Used, ExecuteCommand, ContextClick }
 
     public enum FocusType { Keyboard, Passive }
 

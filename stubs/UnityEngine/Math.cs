@@ -74,7 +74,6 @@ namespace UnityEngine
         Backspace = 8,
         Return = 13,
         Escape = 27,
-        Mouse0 = 323,
     }
 
     public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }

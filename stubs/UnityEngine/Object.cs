@@ -52,9 +52,7 @@ namespace UnityEngine
         internal bool awoken;
     }
 
-    public class Behaviour : Component { }
-
-    public class MonoBehaviour : Behaviour { }
+    public class MonoBehaviour : Component { }
 
     public class GameObject : Object
     {
