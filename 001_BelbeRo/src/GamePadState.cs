@@ -30,7 +30,6 @@ namespace BelbeRo
         private const int RIGHT_THUMB_DEADZONE = 8689;
         private const int TRIGGER_THRESHOLD = 30;
 
-        public bool IsConnected { get; }
         public ushort Buttons { get; }
         public Vector2 LeftStick { get; }
         public Vector2 RightStick { get; }
@@ -42,7 +41,6 @@ namespace BelbeRo
         /// </summary>
         internal GamePadState(bool isConnected, RawState raw)
         {
-            IsConnected = isConnected;
             if (!isConnected) return;
             Buttons = raw.wButtons;
             LeftStick = new Vector2(ApplyDeadZone(raw.sThumbLX, LEFT_THUMB_DEADZONE, short.MaxValue), ApplyDeadZone(raw.sThumbLY, LEFT_THUMB_DEADZONE, short.MaxValue));
