@@ -114,11 +114,14 @@ namespace UnityEditor
 
         public virtual float GetPropertyHeight(SerializedProperty property, GUIContent label) => EditorGUIUtility.singleLineHeight;
 
+        private static readonly Dictionary<Type, Type> drawers = new Dictionary<Type, Type>();
+
         /// <summary>The [CustomPropertyDrawer] for the property's field type, found in the loaded assemblies.</summary>
         internal static PropertyDrawer For(SerializedProperty property)
         {
-            Type drawer = EditorApplication.AllTypes()
-                .FirstOrDefault(t => typeof(PropertyDrawer).IsAssignableFrom(t) && t.GetCustomAttribute<CustomPropertyDrawer>()?.type == property.propertyType);
+            if (!drawers.TryGetValue(property.propertyType, out Type drawer))
+                drawers[property.propertyType] = drawer = EditorApplication.AllTypes()
+                    .FirstOrDefault(t => typeof(PropertyDrawer).IsAssignableFrom(t) && t.GetCustomAttribute<CustomPropertyDrawer>()?.type == property.propertyType);
             return drawer == null ? null : (PropertyDrawer)Activator.CreateInstance(drawer, true);
         }
     }
