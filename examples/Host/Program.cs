@@ -180,8 +180,8 @@ namespace Host
             if (args.Count > 1)
             {
                 // Entering play mode reloads the scripts: the asset comes back from its serialized state.
-                UnityEngine.Object asset = ScriptableObject.CreateInstance(Asset(args[1]).GetType());
-                JsonUtility.FromJsonOverwrite(JsonUtility.ToJson(Asset(args[1])), asset);
+                UnityEngine.Object saved = Asset(args[1]), asset = ScriptableObject.CreateInstance(saved.GetType());
+                JsonUtility.FromJsonOverwrite(JsonUtility.ToJson(saved), asset);
                 foreach (FieldInfo field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
                     if (field.FieldType.IsInstanceOfType(asset)) field.SetValue(component, asset);
             }
