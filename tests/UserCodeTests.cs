@@ -45,6 +45,10 @@ namespace Game
     internal class HiddenAction : InputActionBase
     {
     }
+
+    public class LoudButton : ButtonAction
+    {
+    }
 }";
 
         private const string EditorScriptSource = @"
@@ -210,7 +214,7 @@ namespace Game.Editor
             InputProfileEditorWindow.CreateWindow(Profile("Aim", InputReturnType.Bool));
 
             User.RightClick("Aim");
-            Assert.DoesNotContain(GenericMenu.open.items, i => i.text.Contains("Hidden"));
+            Assert.DoesNotContain(GenericMenu.open.items, i => i.text.Contains("Hidden") || i.text.Contains("LoudButton"));
             User.Choose("Add Custom Binding/Game.PlainAction");
             User.Key(KeyboardKeyCode.Return);
 
