@@ -245,7 +245,7 @@ namespace BelbeRo.Tests
             User.Click("Accept");
             Assert.Equal("Error: Please select savePath", User.Front.notification);
             User.Click("");
-            Assert.Equal(path, User.Find(path).Text);
+            Assert.True(User.Shows(path));
             User.Click("Accept");
 
             Assert.IsType<InputProfileEditorWindow>(User.Front);

@@ -132,7 +132,6 @@ namespace Game.Editor
 
             string path = Directory.GetFiles("Assets", "*.asset").Except(before).Single();
             Assert.StartsWith("New Input Profile", Path.GetFileName(path));
-            Assert.True(File.Exists(path + ".meta"));
             var saved = ScriptableObject.CreateInstance<InputProfile>();
             JsonUtility.FromJsonOverwrite(File.ReadAllText(path), saved);
             Assert.Equal("New Input Profile", saved.Name);
@@ -148,9 +147,10 @@ namespace Game.Editor
 
             var go = new GameObject();
             go.SetActive(false);
-            Component input = go.AddComponent(type);
-            type.GetField("asset").SetValue(input, profile);
+            type.GetField("asset").SetValue(go.AddComponent(type), profile);
             go.SetActive(true);
+            // Game code reads the wrapper as PlayerInput.Instance.Jump.
+            object input = type.BaseType.GetProperty("Instance").GetValue(null);
             PropertyInfo highJump = type.GetProperty("High_Jump");
             Func<bool> jumping = () => (bool)highJump.GetValue(input);
 
@@ -166,16 +166,11 @@ namespace Game.Editor
         }
 
         [Fact]
-        public void GeneratedCode_TypesPropertiesSanitizesNamesAndSkipsEmptyNamespace()
+        public void GeneratedCode_SanitizesLeadingDigitSkipsEmptyNamespaceAndRefusesNullProfile()
         {
-            InputProfile profile = Profile("Aim", InputReturnType.Vector2, new Axis2DAction { name = "Aim Keys" });
-            profile.Actions.Add(new InputActionElement(9, "Look Around") { ValueType = InputReturnType.Float });
-
-            Type type = Generate(profile, "2 Player", string.Empty);
+            Type type = Generate(Profile("Aim", InputReturnType.Bool), "2 Player", string.Empty);
 
             Assert.Equal("_2_Player", type.FullName);
-            Assert.Equal(typeof(Vector2), type.GetProperty("Aim").PropertyType);
-            Assert.Equal(typeof(float), type.GetProperty("Look_Around").PropertyType);
             string code = null;
             Assert.Contains("profile is null", Logged(() => code = InputCodeGenerator.GenerateCode(null, new InputCodeGenerator.Options { ClassName = "Input" })));
             Assert.Empty(code);

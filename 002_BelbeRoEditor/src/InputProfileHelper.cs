@@ -151,8 +151,10 @@ namespace BelbeRo.Editor
                 target.Children.Insert(targetIndex, toParentAndChild);
                 target.Bindings.Insert(targetIndex, toParentAndChild);
             }
-            parent.Children.RemoveAt(parent.Children.IndexOf(toParentAndChild) == targetIndex ? parent.Children.LastIndexOf(toParentAndChild) : parent.Children.IndexOf(toParentAndChild));
-            parent.Bindings.RemoveAt(parent.Bindings.IndexOf(toParentAndChild) == targetIndex ? parent.Bindings.LastIndexOf(toParentAndChild) : parent.Bindings.IndexOf(toParentAndChild));
+            int childIndex = parent.Children.IndexOf(toParentAndChild);
+            parent.Children.RemoveAt(childIndex == targetIndex ? parent.Children.LastIndexOf(toParentAndChild) : childIndex);
+            int bindingIndex = parent.Bindings.IndexOf(toParentAndChild);
+            parent.Bindings.RemoveAt(bindingIndex == targetIndex ? parent.Bindings.LastIndexOf(toParentAndChild) : bindingIndex);
         }
 
         public void MoveAction(int actionID, int targetIndex)

@@ -231,7 +231,7 @@ namespace UnityEditor
         public static GUIStyle miniButton { get; } = new GUIStyle();
         public static GUIStyle miniButtonLeft { get; } = new GUIStyle();
         public static GUIStyle miniButtonRight { get; } = new GUIStyle();
-        public static GUIStyle boldLabel { get; } = new GUIStyle { fontStyle = FontStyle.Bold };
+        public static GUIStyle boldLabel { get; } = new GUIStyle();
         public static GUIStyle label { get; } = new GUIStyle();
     }
 }

@@ -89,8 +89,6 @@ namespace UnityEditor
         }
 
         public int intValue { get => Convert.ToInt32(Value); set => Value = Convert.ChangeType(value, type); }
-        public float floatValue { get => Convert.ToSingle(Value); set => Value = Convert.ChangeType(value, type); }
-        public bool boolValue { get => (bool)Value; set => Value = value; }
         public string stringValue { get => (string)Value; set => Value = value; }
 
         public int enumValueIndex

@@ -12,10 +12,7 @@ namespace UnityEngine
     [AttributeUsage(AttributeTargets.Field)]
     public class TextAreaAttribute : Attribute
     {
-        public readonly int minLines;
-        public readonly int maxLines;
-
-        public TextAreaAttribute(int minLines, int maxLines) { this.minLines = minLines; this.maxLines = maxLines; }
+        public TextAreaAttribute(int minLines, int maxLines) { }
     }
 
     [AttributeUsage(AttributeTargets.Class)]

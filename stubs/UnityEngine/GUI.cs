@@ -11,7 +11,7 @@ namespace UnityEngine
 {
     public enum EventType { MouseDown, MouseUp, MouseDrag, KeyDown, KeyUp, Repaint, Layout, DragPerform, Used, ExecuteCommand, ContextClick }
 
-    public enum FocusType { Keyboard, Passive }
+    public enum FocusType { Passive }
 
     public class Event
     {
@@ -32,21 +32,19 @@ namespace UnityEngine
     public class GUIContent
     {
         public string text;
-        public string tooltip;
 
         public GUIContent() : this(string.Empty) { }
-        public GUIContent(string text, string tooltip = "") { this.text = text; this.tooltip = tooltip; }
+        public GUIContent(string text, string tooltip = "") { this.text = text; }
     }
 
     public class GUIStyle
     {
         public int fontSize;
-        public FontStyle fontStyle;
         public TextAnchor alignment;
         public bool wordWrap;
 
         public GUIStyle() { }
-        public GUIStyle(GUIStyle other) { fontSize = other.fontSize; fontStyle = other.fontStyle; alignment = other.alignment; wordWrap = other.wordWrap; }
+        public GUIStyle(GUIStyle other) { fontSize = other.fontSize; alignment = other.alignment; wordWrap = other.wordWrap; }
 
         public void Draw(Rect position, string text, bool isHover, bool isActive, bool on, bool hasKeyboardFocus)
         {

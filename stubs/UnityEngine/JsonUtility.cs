@@ -51,7 +51,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     bool exposed = f.IsPublic || f.IsDefined(typeof(SerializeField), false);
-                    if (exposed && !f.IsInitOnly && !f.IsNotSerialized && IsSerializable(f.FieldType))
+                    if (exposed && !f.IsInitOnly && !f.IsDefined(typeof(NonSerializedAttribute), false) && IsSerializable(f.FieldType))
                         fields.Insert(at++, f);
                 }
             }
@@ -74,8 +74,6 @@ namespace UnityEngine
             if (obj == null) return string.Empty;
             return JsonConvert.SerializeObject(obj, prettyPrint ? Formatting.Indented : Formatting.None, settings);
         }
-
-        public static T FromJson<T>(string json) => (T)FromJson(json, typeof(T));
 
         public static object FromJson(string json, Type type)
         {

@@ -1,5 +1,5 @@
-// Stand-in for Unity's value types and enums: Vector2, Vector2Int, Rect, Mathf, KeyCode, TextAnchor,
-// FontStyle; only the members the project calls.
+// Stand-in for Unity's value types and enums: Vector2, Vector2Int, Rect, Mathf, KeyCode, TextAnchor;
+// only the members the project calls.
 using System;
 
 namespace UnityEngine
@@ -55,8 +55,6 @@ namespace UnityEngine
         public Vector2 center => new Vector2(x + width / 2, y + height / 2);
 
         public bool Contains(Vector2 point) => point.x >= x && point.x < xMax && point.y >= y && point.y < yMax;
-
-        public override string ToString() => $"(x:{x:0}, y:{y:0}, width:{width:0}, height:{height:0})";
     }
 
     public static class Mathf
@@ -70,13 +68,10 @@ namespace UnityEngine
     /// <summary>Unity's key numbering; the project's KeyboardKeyCode and MouseKeyCode cast to it.</summary>
     public enum KeyCode
     {
-        None = 0,
         Backspace = 8,
         Return = 13,
         Escape = 27,
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+    public enum TextAnchor { MiddleLeft, MiddleCenter }
 }

@@ -69,8 +69,6 @@ namespace UnityEngine
             all.Add(this);
         }
 
-        public T AddComponent<T>() where T : Component => (T)AddComponent(typeof(T));
-
         /// <summary>Awake runs at once on an active object, else when the object is activated.</summary>
         public Component AddComponent(Type type)
         {

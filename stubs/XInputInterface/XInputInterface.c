@@ -48,10 +48,8 @@ void XInputHostSetState(uint32_t player, int32_t isConnected, const PadState *st
 {
     if (player >= PLAYERS)
         return;
-    uint32_t packetNumber = states[player].packetNumber + 1;
     connected[player] = isConnected != 0;
     states[player] = *state;
-    states[player].packetNumber = packetNumber;
 }
 
 void XInputHostGetMotors(uint32_t player, float *leftMotor, float *rightMotor)
