@@ -32,7 +32,7 @@ namespace Host
                 if (args[0] == "quit") break;
                 try
                 {
-                    Run(args[0], args.Skip(1).ToList(), line.Substring(line.IndexOf(args[0]) + args[0].Length).Trim());
+                    Run(args[0], args.Skip(1).ToList());
                 }
                 catch (Exception e)
                 {
@@ -42,8 +42,9 @@ namespace Host
             }
         }
 
-        private static void Run(string command, List<string> args, string rest)
+        private static void Run(string command, List<string> args)
         {
+            string rest = string.Join(" ", args);
             switch (command)
             {
                 case "menu":
@@ -55,10 +56,7 @@ namespace Host
                 case "rclick":
                     Send(EventType.ContextClick, args.Count > 0 ? Find(args[0], Index(args, 1)).Rect.center : EmptyPoint());
                     break;
-                case "choose":
-                    if (GenericMenu.open != null) GenericMenu.Pick(rest);
-                    else Click(new List<string> { rest }, 1);
-                    break;
+                case "choose": Choose(rest); break;
                 case "type":
                     foreach (char c in rest) EditorWindow.front.SendEvent(new Event { type = EventType.KeyDown, character = c });
                     break;
@@ -120,6 +118,18 @@ namespace Host
             if (found.Count == 0) found = screen.Where(d => d.Text.StartsWith(text)).ToList();
             if (found.Count < n) throw new ArgumentException("nothing shows " + text);
             return found[n - 1];
+        }
+
+        /// <summary>The entry equal to the text, or failing that the first starting with it, of the open menu or popup list.</summary>
+        private static void Choose(string text)
+        {
+            if (GenericMenu.open != null)
+            {
+                List<string> entries = GenericMenu.open.items.Where(i => i.enabled).Select(i => i.text).ToList();
+                GenericMenu.Pick(entries.Contains(text) ? text : entries.FirstOrDefault(e => e.Length > 0 && e.StartsWith(text)) ?? text);
+            }
+            else if (EditorWindow.front is PopupWindow) Click(new List<string> { text }, 1);
+            else throw new ArgumentException("no menu or popup list is open");
         }
 
         private static void Send(EventType type, Vector2 at, int button = 0, int clicks = 1)
@@ -203,7 +213,18 @@ namespace Host
 
         private static string Text(object value)
         {
-            return value is InputAxisInfo[] infos ? "[" + string.Join(", ", infos.Select(i => i.Value)) + "]" : value?.ToString() ?? "null";
+            if (value is InputAxisInfo info) return info.Value.ToString();
+            if (value is InputActionBase binding) return binding.name + " (" + binding.GetType().Name + ")";
+            return value is Array items ? "[" + string.Join(", ", items.Cast<object>().Select(Text)) + "]" : value?.ToString() ?? "null";
+        }
+
+        /// <summary>An enum argument written Type.Value fits only a parameter of that type.</summary>
+        private static object Argument(string text, Type type)
+        {
+            if (!type.IsEnum) return Convert.ChangeType(text, type);
+            int dot = text.IndexOf('.');
+            if (dot >= 0 && text.Substring(0, dot) != type.Name) throw new ArgumentException(text + " is no " + type.Name);
+            return Enum.Parse(type, text.Substring(dot + 1));
         }
 
         private static void Call(List<string> args)
@@ -217,7 +238,7 @@ namespace Host
                     try
                     {
                         for (int i = 0; i < parameters.Length; i++)
-                            values[i] = parameters[i].ParameterType.IsEnum ? Enum.Parse(parameters[i].ParameterType, args[i + 1]) : Convert.ChangeType(args[i + 1], parameters[i].ParameterType);
+                            values[i] = Argument(args[i + 1], parameters[i].ParameterType);
                     }
                     catch (Exception)
                     {

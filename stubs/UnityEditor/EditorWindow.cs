@@ -4,7 +4,7 @@
 // the host delivers an input event with front.SendEvent(e) and then calls Repaint() to redraw.
 // As Unity lays out before each event, a window's first event is preceded by a Layout pass, so that its
 // layout rows already have their widths; a MouseDown takes keyboard focus from the focused field unless
-// it lands on that field.
+// it lands on that field. A click anywhere closes the open menu.
 // InspectorWindow.Inspect(obj) shows an object's inspector as the front window.
 using System;
 using System.Collections.Generic;
@@ -85,6 +85,7 @@ namespace UnityEditor
             }
             if (e.type == EventType.MouseDown || e.type == EventType.KeyDown || e.type == EventType.ContextClick) notification = null;
             if (e.type == EventType.MouseDown) gui.keyboardControl = 0;
+            if (e.type == EventType.MouseDown || e.type == EventType.ContextClick) GenericMenu.open = null;
             Event previous = Event.current;
             current = this;
             gui.BeginPass(new Rect(0, 0, position.width, position.height));

@@ -1,6 +1,7 @@
 // Stand-in for the Unity Editor's TreeView (UnityEditor.IMGUI.Controls) and DragAndDrop.
 // Rows are the root's descendants, depth first, leaving out the children of a collapsed item; in OnGUI they
-// are stacked from the top of the rect, each GetCustomRowHeight high. A row with children draws a foldout
+// are stacked from the top of the rect, each GetCustomRowHeight high; there is no scrolling, so a row past the
+// rect's bottom still takes the events that land on it. A row with children draws a foldout
 // ("[+] name" collapsed, "[-] name" expanded) that a click toggles. A MouseDown on a row selects it and then
 // calls SingleClickedItem (DoubleClickedItem with clickCount 2); a ContextClick calls ContextClickedItem and,
 // while the event is unused, ContextClicked. A rename shows a text field on its row holding the name, all
@@ -193,7 +194,7 @@ namespace UnityEditor.IMGUI.Controls
             if (options == TreeViewSelectionOptions.FireSelectionChanged) SelectionChanged(state.selectedIDs);
         }
 
-        /// <summary>Every row is on screen, so there is nothing to scroll.</summary>
+        /// <summary>Every row takes its events where it is laid out, so there is nothing to scroll.</summary>
         public void FrameItem(int id) { }
 
         public bool BeginRename(TreeViewItem item)
@@ -241,7 +242,7 @@ namespace UnityEditor.IMGUI.Controls
                 y += height;
             }
             int row = rowRects.FindIndex(r => r.Contains(e.mousePosition));
-            bool inside = rect.Contains(e.mousePosition);
+            bool inside = rect.Contains(e.mousePosition) || row >= 0;
 
             if (renaming != null && e.type == EventType.KeyDown)
             {
