@@ -110,12 +110,17 @@ namespace Host
 
         private static int Index(List<string> args, int at) => args.Count > at && int.TryParse(args[at], out int n) ? n : 1;
 
+        /// <summary>The items showing that text, or failing that those starting with it.</summary>
+        private static List<T> Matching<T>(IEnumerable<T> items, Func<T, string> shown, string text)
+        {
+            List<T> equal = items.Where(i => shown(i) == text).ToList();
+            return equal.Count > 0 ? equal : items.Where(i => shown(i).StartsWith(text)).ToList();
+        }
+
         /// <summary>The n-th thing on the front screen showing that text (or, failing that, starting with it).</summary>
         private static Drawn Find(string text, int n)
         {
-            List<Drawn> screen = EditorWindow.front.gui.screen;
-            List<Drawn> found = screen.Where(d => d.Text == text).ToList();
-            if (found.Count == 0) found = screen.Where(d => d.Text.StartsWith(text)).ToList();
+            List<Drawn> found = Matching(EditorWindow.front.gui.screen, d => d.Text, text);
             if (found.Count < n) throw new ArgumentException("nothing shows " + text);
             return found[n - 1];
         }
@@ -124,10 +129,7 @@ namespace Host
         private static void Choose(string text)
         {
             if (GenericMenu.open != null)
-            {
-                List<string> entries = GenericMenu.open.items.Where(i => i.enabled).Select(i => i.text).ToList();
-                GenericMenu.Pick(entries.Contains(text) ? text : entries.FirstOrDefault(e => e.Length > 0 && e.StartsWith(text)) ?? text);
-            }
+                GenericMenu.Pick(Matching(GenericMenu.open.items.Where(i => i.enabled), i => i.text, text).FirstOrDefault()?.text ?? text);
             else if (EditorWindow.front is PopupWindow) Click(new List<string> { text }, 1);
             else throw new ArgumentException("no menu or popup list is open");
         }
