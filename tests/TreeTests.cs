@@ -129,6 +129,10 @@ namespace BelbeRo.Tests
             Assert.Equal(new[] { "Fire", "Jump", "Move" }, Names(profile));
             Assert.Equal(new[] { "Jump Key", "Jump Mouse", "Jump Pad" }, Bindings(profile, 1));
             Assert.Equal(new[] { "Fire", "Jump", "Jump Key [Button]", "Jump Mouse [Button]", "Jump Pad [Button]", "Move" }, Rows());
+            User.Click("Move");
+            User.RightClick("Move");
+            User.Choose("Move Up");
+            Assert.Equal("Move", User.Value("Action Name"));
         }
 
         [Fact]
@@ -138,6 +142,8 @@ namespace BelbeRo.Tests
             User.Click("[+] Jump");
             User.Drag("Jump Pad [Button]", "Fire");
             Assert.Equal(new[] { "Fire Key", "Fire Pad", "Fire Mouse", "Jump Pad" }, Bindings(profile, 1));
+            Assert.Equal("Jump Pad", User.Value("Name"));
+            Assert.True(User.Shows("Save"));
             User.Drag("Move", "Jump", 0.1f);
             User.Drag("Jump", "Fire", 1.5f);
             Assert.Equal(new[] { "Move", "Fire", "Jump" }, Names(profile));

@@ -61,6 +61,8 @@ namespace BelbeRo.Editor
             if (this.SerializedObject != null)
                 this.actionTreeView = new ActionTreeView(SerializedObject, this, actionTreeViewState);
             this.actionTreeView.onSelection = this.OnActionTreeViewSelected;
+            // After each change the held selection is handed on again, so the panel follows its element.
+            this.actionTreeView.onSerializedObjectModified = () => this.actionTreeView.SetSelection(this.actionTreeViewState.selectedIDs, TreeViewSelectionOptions.FireSelectionChanged);
         }
         public void SetProfile(InputProfile profile)
         {
