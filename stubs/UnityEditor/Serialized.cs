@@ -46,7 +46,7 @@ namespace UnityEditor
 
         public SerializedProperty FindPropertyRelative(string relativePropertyPath)
         {
-            FieldInfo field = JsonUtility.SerializedFields(type).Find(f => f.Name == relativePropertyPath);
+            FieldInfo field = Field(type, relativePropertyPath);
             return field == null ? null : new SerializedProperty(serializedObject, path.Append(relativePropertyPath).ToArray(), field.FieldType);
         }
 
@@ -55,6 +55,8 @@ namespace UnityEditor
             Type element = type.IsArray ? type.GetElementType() : type.GetGenericArguments()[0];
             return new SerializedProperty(serializedObject, path.Append(index).ToArray(), element);
         }
+
+        private static FieldInfo Field(Type type, string name) => JsonUtility.SerializedFields(type).Find(f => f.Name == name);
 
         public int arraySize => (Value as IList)?.Count ?? 0;
 
@@ -70,7 +72,7 @@ namespace UnityEditor
                 if (step is int index)
                     value = value is IList list && index < list.Count ? list[index] : null;
                 else
-                    value = JsonUtility.SerializedFields(value.GetType()).Find(f => f.Name == (string)step)?.GetValue(value);
+                    value = Field(value.GetType(), (string)step)?.GetValue(value);
             }
             return value;
         }
@@ -83,7 +85,7 @@ namespace UnityEditor
                 Resolve(out object parent);
                 object step = path[path.Length - 1];
                 if (parent is IList list) list[(int)step] = value;
-                else JsonUtility.SerializedFields(parent.GetType()).Find(f => f.Name == (string)step).SetValue(parent, value);
+                else Field(parent.GetType(), (string)step).SetValue(parent, value);
                 EditorUtility.SetDirty(serializedObject.targetObject);
             }
         }

@@ -246,10 +246,8 @@ namespace UnityEditor.IMGUI.Controls
 
             if (renaming != null && e.type == EventType.KeyDown)
             {
-                if (renameSelected && (e.keyCode == KeyCode.Backspace || e.character != '\0')) renameText = string.Empty;
                 if (e.keyCode == KeyCode.Return || e.keyCode == KeyCode.Escape) EndRename(e.keyCode == KeyCode.Return);
-                else if (e.keyCode == KeyCode.Backspace) renameText = renameText.Length > 0 ? renameText.Substring(0, renameText.Length - 1) : renameText;
-                else if (e.character != '\0') renameText += e.character;
+                else renameText = GUIState.Typed(renameSelected ? string.Empty : renameText, e) ?? renameText;
                 renameSelected = false;
                 e.Use();
             }

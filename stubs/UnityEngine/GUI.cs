@@ -170,16 +170,21 @@ namespace UnityEngine
             }
             Event e = Event.current;
             if (s.keyboardControl != id) return text;
-            if (GUI.enabled && e.type == EventType.KeyDown && (e.character != '\0' || e.keyCode == KeyCode.Backspace))
+            string typed = GUI.enabled && e.type == EventType.KeyDown ? Typed(s.editText, e) : null;
+            if (typed != null)
             {
-                if (e.keyCode == KeyCode.Backspace)
-                    s.editText = s.editText.Length > 0 ? s.editText.Substring(0, s.editText.Length - 1) : s.editText;
-                else
-                    s.editText += e.character;
+                s.editText = typed;
                 e.Use();
                 GUI.changed = true;
             }
             return s.editText;
+        }
+
+        /// <summary>The text after a KeyDown: Backspace deletes the last character, a character is added; null for other keys.</summary>
+        internal static string Typed(string text, Event e)
+        {
+            if (e.keyCode == KeyCode.Backspace) return text.Length > 0 ? text.Substring(0, text.Length - 1) : text;
+            return e.character != '\0' ? text + e.character : null;
         }
     }
 
