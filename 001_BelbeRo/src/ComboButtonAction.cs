@@ -52,6 +52,9 @@ namespace BelbeRo
             public void RemoveKey(BindingButton key)
             {
                 buttons.Remove(key);
+                // A sequence left past its end starts again from the first button.
+                if (nowIndex >= buttons.Count)
+                    nowIndex = 0;
             }
             /// <summary>
             /// With isRepeat on, the whole sequence must complete minRepeatCount times within

@@ -1,5 +1,6 @@
 using UnityEngine;
 using System;
+using System.Collections.Generic;
 using UnityEngine.Events;
 
 
@@ -13,6 +14,7 @@ namespace BelbeRo
     public class InputActionEvent : UnityEvent
     {
         private int nonPersistentListenersCount = 0;
+        private readonly List<UnityAction> nonPersistentListeners = new List<UnityAction>();
 
         public int MethodSum
         {
@@ -28,18 +30,19 @@ namespace BelbeRo
         public new void AddListener(UnityAction call)
         {
             nonPersistentListenersCount++;
+            nonPersistentListeners.Add(call);
             base.AddListener(call);
         }
         public new void RemoveListener(UnityAction call)
         {
-            // Decrements even when the call was never added, so the count can drift or turn
-            // negative.
-            nonPersistentListenersCount--;
+            // Only the added entries of the call count down.
+            nonPersistentListenersCount -= nonPersistentListeners.RemoveAll(c => c.Equals(call));
             base.RemoveListener(call);
         }
         public new void RemoveAllListeners()
         {
             nonPersistentListenersCount = 0;
+            nonPersistentListeners.Clear();
             base.RemoveAllListeners();
         }
         public int GetNonPersistentEventCount()
@@ -52,6 +55,7 @@ namespace BelbeRo
     public class InputActionEvent<T0> : UnityEvent<T0>
     {
         private int nonPersistentListenersCount;
+        private readonly List<UnityAction<T0>> nonPersistentListeners = new List<UnityAction<T0>>();
         /// <summary>
         /// 事件方法总数
         /// </summary>
@@ -75,12 +79,13 @@ namespace BelbeRo
         public void AddNonPersistantListener(UnityAction<T0> call)
         {
             AddListener(call);
+            nonPersistentListeners.Add(call);
             nonPersistentListenersCount++;
         }
         public void RemoveNonPersistantListener(UnityAction<T0> call)
         {
             RemoveListener(call);
-            nonPersistentListenersCount--;
+            nonPersistentListenersCount -= nonPersistentListeners.RemoveAll(c => c.Equals(call));
         }
     }
 
@@ -88,6 +93,7 @@ namespace BelbeRo
     public class InputActionEvent<T0, T1> : UnityEvent<T0, T1>
     {
         private int nonPersistentListenersCount;
+        private readonly List<UnityAction<T0, T1>> nonPersistentListeners = new List<UnityAction<T0, T1>>();
         /// <summary>
         /// 事件方法总数
         /// </summary>
@@ -108,12 +114,13 @@ namespace BelbeRo
         public void AddNonPersistantListener(UnityAction<T0, T1> call)
         {
             AddListener(call);
+            nonPersistentListeners.Add(call);
             nonPersistentListenersCount++;
         }
         public void RemoveNonPersistantListener(UnityAction<T0, T1> call)
         {
             RemoveListener(call);
-            nonPersistentListenersCount--;
+            nonPersistentListenersCount -= nonPersistentListeners.RemoveAll(c => c.Equals(call));
         }
     }
 }

@@ -22,7 +22,7 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => calls.Add(call);
-        public void RemoveListener(UnityAction call) => calls.Remove(call);
+        public void RemoveListener(UnityAction call) => calls.RemoveAll(c => c.Equals(call));
         public void Invoke() { foreach (UnityAction call in calls.ToArray()) call(); }
     }
 
@@ -30,7 +30,7 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => calls.Remove(call);
+        public void RemoveListener(UnityAction<T0> call) => calls.RemoveAll(c => c.Equals(call));
         public void Invoke(T0 arg0) { foreach (UnityAction<T0> call in calls.ToArray()) call(arg0); }
     }
 
@@ -38,7 +38,7 @@ namespace UnityEngine.Events
     public class UnityEvent<T0, T1> : UnityEventBase
     {
         public void AddListener(UnityAction<T0, T1> call) => calls.Add(call);
-        public void RemoveListener(UnityAction<T0, T1> call) => calls.Remove(call);
+        public void RemoveListener(UnityAction<T0, T1> call) => calls.RemoveAll(c => c.Equals(call));
         public void Invoke(T0 arg0, T1 arg1) { foreach (UnityAction<T0, T1> call in calls.ToArray()) call(arg0, arg1); }
     }
 }
