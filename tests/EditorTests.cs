@@ -46,6 +46,15 @@ namespace BelbeRo.Tests
             return (T)copy.Actions[0].Bindings[index].Binding;
         }
 
+        /// <summary>The selected binding's panel reaches below its Name row just as far as its drawer's height says.</summary>
+        private static void AssertPanelHeight(InputActionBase binding)
+        {
+            var screen = User.Screen();
+            Drawn name = screen.First(d => d.Text == "Name");
+            float bottom = screen.SkipWhile(d => d != name).TakeWhile(d => d.Text != "Save").Max(d => d.Rect.yMax);
+            Assert.Equal(bottom - name.Rect.yMax, InputActionDrawerManager.GetPropertyHeight(binding.GetType(), binding));
+        }
+
         [Fact]
         public void InspectorEditsFieldsShowsCountsAndOpensProfileEditor()
         {
@@ -65,6 +74,13 @@ namespace BelbeRo.Tests
             Assert.IsType<InputProfileEditorWindow>(User.Front);
             Assert.Equal("Pads", User.Front.titleContent.text);
             Assert.True(User.Shows("Move"));
+
+            InputProfile other = Profile("Assets/EditorInspectorOther.asset", new ButtonAction());
+            other.Actions[0].Name = "Run";
+            InspectorWindow.Inspect(other);
+            User.Click("Open in Profile Editor");
+            Assert.True(User.Shows("Run"));
+            Assert.False(User.Shows("Move"));
         }
 
         [Fact]
@@ -149,6 +165,7 @@ namespace BelbeRo.Tests
             Assert.Equal(new[] { "S", "A" }, Stored<ComboButtonAction>(profile, 0).combos[0].Buttons.Select(b => b.KeyName));
 
             User.Click("Axis1DAction [1D Axis]");
+            AssertPanelHeight(Stored<Axis1DAction>(profile, 1));
             User.Click("Type");
             User.Choose("Button");
             User.Click("None");
@@ -163,6 +180,7 @@ namespace BelbeRo.Tests
             User.Click("None", 2);
             User.Click("S");
             Axis2DAction axis2D = Stored<Axis2DAction>(profile, 2);
+            AssertPanelHeight(axis2D);
             Assert.False(axis2D.Horizontal.IsButtonAxis);
             Assert.True(axis2D.Vertical.IsButtonAxis);
             Assert.Equal(KeyboardKeyCode.S, axis2D.Vertical.ButtonNagetive.KeyboardKey);

@@ -80,7 +80,7 @@ namespace BelbeRo.Tests
             return Release(key, read) | down;
         }
 
-        protected static string Logged(Action act)
+        internal static string Logged(Action act)
         {
             TextWriter old = Console.Out;
             var log = new StringWriter();

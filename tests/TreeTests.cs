@@ -185,6 +185,14 @@ namespace BelbeRo.Tests
             User.Drag("Move", "Jump Pad [Button]", 0.1f);
             User.Drag("Jump Pad [Button]", "Fire", 0.1f);
             User.Drag("Jump Pad [Button]", "Move", 1.5f);
+            // A project asset dropped onto a row: a drag that this tree did not start.
+            string log = RuntimeTestBase.Logged(() =>
+            {
+                DragAndDrop.PrepareStartDrag();
+                DragAndDrop.StartDrag("TreeRefused");
+                User.Front.SendEvent(new Event { type = EventType.DragPerform, mousePosition = User.Find("Fire").Rect.center });
+            });
+            Assert.DoesNotContain("Error", log);
             Assert.Equal(new[] { "Jump", "Fire", "Move" }, Names(profile));
             Assert.Equal(new[] { "Jump Key", "Jump Pad", "Jump Mouse" }, Bindings(profile, 0));
             Assert.Equal(new[] { "Jump", "Jump Key [Button]", "Jump Pad [Button]", "Jump Mouse [Button]", "Fire", "Move" }, Rows());

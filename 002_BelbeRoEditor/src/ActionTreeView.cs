@@ -379,6 +379,10 @@ namespace BelbeRo.Editor
 
         protected override DragAndDropVisualMode HandleDragAndDrop(DragAndDropArgs args)
         {
+            // Only a row dragged from this tree carries a dragged item; a drag from elsewhere, such
+            // as a project asset, is refused.
+            if (!(DragAndDrop.GetGenericData("draggedItem") is TreeViewItem))
+                return DragAndDropVisualMode.Rejected;
             if (args.performDrop)
             {
                 TreeViewItem draggedRow = DragAndDrop.GetGenericData("draggedItem") as TreeViewItem;
@@ -431,7 +435,7 @@ namespace BelbeRo.Editor
                 this.OnSerializedObjectModified();
             }
 
-            // The move cursor is shown for every position, including drops that are then ignored.
+            // The move cursor is shown for a row at every position, including drops that are then ignored.
             return DragAndDropVisualMode.Move;
         }
 

@@ -55,9 +55,9 @@ namespace BelbeRo.Editor
         {
             var tar =(Axis1DAction) action;
             if(tar.Dimension.IsButtonAxis)
-                return EditorGUIUtility.singleLineHeight * 2f;
-            else
                 return EditorGUIUtility.singleLineHeight * 3f;
+            else
+                return EditorGUIUtility.singleLineHeight * 2f;
         }
 
         /// <summary>

@@ -75,16 +75,14 @@ namespace BelbeRo.Editor
         public override float GetPropertyHeight(InputActionBase action)
         {
             var tar =action as Axis2DAction;
-            // A dimension that is not a button axis adds no height here. 40 covers the two 20-unit
+            // A raw axis dimension takes two rows and a button axis three. 40 covers the two 20-unit
             // header rows.
             float height1 = 0;
             float height2 = 0;
 
-            if(tar.Horizontal.IsButtonAxis)
-                height1 = EditorGUIUtility.singleLineHeight * (tar.Horizontal.IsButtonAxis ? 2 : 3);
+            height1 = EditorGUIUtility.singleLineHeight * (tar.Horizontal.IsButtonAxis ? 3 : 2);
 
-            if(tar.Vertical.IsButtonAxis)
-                height2 = EditorGUIUtility.singleLineHeight * (tar.Vertical.IsButtonAxis ? 2 : 3);
+            height2 = EditorGUIUtility.singleLineHeight * (tar.Vertical.IsButtonAxis ? 3 : 2);
 
             return height1 + height2 + 40;
         }

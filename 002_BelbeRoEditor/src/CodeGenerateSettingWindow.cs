@@ -35,7 +35,11 @@ namespace BelbeRo.Editor
             {
                 EditorGUILayout.LabelField("Save path", GUILayout.Width(50));
                 if (GUILayout.Button(EditorGUIUtility.TrTextContent(savePath, savePath)))
-                    this.savePath = EditorUtility.SaveFilePanel("Path", Application.dataPath, options.ClassName, "cs");
+                {
+                    // A cancelled panel returns an empty path; the path chosen before is kept.
+                    var path = EditorUtility.SaveFilePanel("Path", Application.dataPath, options.ClassName, "cs");
+                    if (!string.IsNullOrEmpty(path)) this.savePath = path;
+                }
             }
 
             using (new EditorGUILayout.HorizontalScope())

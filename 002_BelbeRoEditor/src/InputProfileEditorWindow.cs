@@ -66,9 +66,12 @@ namespace BelbeRo.Editor
         }
         public void SetProfile(InputProfile profile)
         {
-            // Only the first profile is taken; later calls leave the loaded profile unchanged.
-            if (this.SerializedObject == null)
+            // Another profile replaces the loaded one, with nothing selected; the loaded profile
+            // itself is left unchanged.
+            if (this.SerializedObject == null || this.SerializedObject.targetObject != profile)
             {
+                this.currentSelectProperty = null;
+                this.actionTreeViewState?.selectedIDs.Clear();
                 this.SerializedObject = new SerializedObject(profile);
                 this.actionTreeView = new ActionTreeView(this.SerializedObject, this, this.actionTreeViewState);
                 this.profileHelper = new InputProfileHelper(profile);

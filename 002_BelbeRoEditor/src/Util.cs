@@ -76,7 +76,7 @@ namespace BelbeRo.Editor
             foreach (var inv in charsNeedRemove)
                 name = name.Replace(string.Format("{0}", inv), rpStr);
             // 開頭不能是數字
-            if (Char.IsDigit(name[0]))
+            if (name.Length > 0 && Char.IsDigit(name[0]))
                 name = "_" + name;
 
             return name;

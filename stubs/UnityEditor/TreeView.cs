@@ -14,7 +14,7 @@ using UnityEngine;
 
 namespace UnityEditor
 {
-    public enum DragAndDropVisualMode { None, Move }
+    public enum DragAndDropVisualMode { None, Move, Rejected }
 
     public static class DragAndDrop
     {
