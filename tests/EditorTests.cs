@@ -284,23 +284,16 @@ namespace BelbeRo.Tests
         [Fact]
         public void DrawerManagerRefusesASecondDrawerForATypeAndASecondTypeForADrawer()
         {
-            var log = new StringWriter();
-            TextWriter console = Console.Out;
-            Console.SetOut(log);
-            try
+            string log = RuntimeTestBase.Logged(() =>
             {
                 InputActionDrawerManager.MappingDrawer(typeof(ButtonAction), typeof(OtherDrawer));
                 InputActionDrawerManager.MappingDrawer(typeof(AxisBinding), typeof(ButtonActionDrawer));
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
+            });
 
             Assert.Equal(typeof(ButtonActionDrawer), InputActionDrawerManager.DrawerMapping[typeof(ButtonAction)]);
             Assert.False(InputActionDrawerManager.DrawerMapping.ContainsKey(typeof(AxisBinding)));
-            Assert.Contains("BelbeRo.ButtonAction already has customDrawer.", log.ToString());
-            Assert.Contains("BelbeRo.Editor.ButtonActionDrawer already has mapping.", log.ToString());
+            Assert.Contains("BelbeRo.ButtonAction already has customDrawer.", log);
+            Assert.Contains("BelbeRo.Editor.ButtonActionDrawer already has mapping.", log);
         }
     }
 }

@@ -13,7 +13,7 @@ namespace BelbeRo
     [Serializable]
     public class InputActionEvent : UnityEvent
     {
-        private int nonPersistentListenersCount = 0;
+        private int nonPersistentListenersCount => nonPersistentListeners.Count;
         private readonly List<UnityAction> nonPersistentListeners = new List<UnityAction>();
 
         public int MethodSum
@@ -29,19 +29,17 @@ namespace BelbeRo
         /// </summary>
         public new void AddListener(UnityAction call)
         {
-            nonPersistentListenersCount++;
             nonPersistentListeners.Add(call);
             base.AddListener(call);
         }
         public new void RemoveListener(UnityAction call)
         {
-            // Only the added entries of the call count down.
-            nonPersistentListenersCount -= nonPersistentListeners.RemoveAll(c => c.Equals(call));
+            // The count is the added calls held, so a call never added leaves it as it is.
+            nonPersistentListeners.RemoveAll(c => c.Equals(call));
             base.RemoveListener(call);
         }
         public new void RemoveAllListeners()
         {
-            nonPersistentListenersCount = 0;
             nonPersistentListeners.Clear();
             base.RemoveAllListeners();
         }
@@ -54,7 +52,7 @@ namespace BelbeRo
     [Serializable]
     public class InputActionEvent<T0> : UnityEvent<T0>
     {
-        private int nonPersistentListenersCount;
+        private int nonPersistentListenersCount => nonPersistentListeners.Count;
         private readonly List<UnityAction<T0>> nonPersistentListeners = new List<UnityAction<T0>>();
         /// <summary>
         /// 事件方法总数
@@ -80,19 +78,18 @@ namespace BelbeRo
         {
             AddListener(call);
             nonPersistentListeners.Add(call);
-            nonPersistentListenersCount++;
         }
         public void RemoveNonPersistantListener(UnityAction<T0> call)
         {
             RemoveListener(call);
-            nonPersistentListenersCount -= nonPersistentListeners.RemoveAll(c => c.Equals(call));
+            nonPersistentListeners.RemoveAll(c => c.Equals(call));
         }
     }
 
     [Serializable]
     public class InputActionEvent<T0, T1> : UnityEvent<T0, T1>
     {
-        private int nonPersistentListenersCount;
+        private int nonPersistentListenersCount => nonPersistentListeners.Count;
         private readonly List<UnityAction<T0, T1>> nonPersistentListeners = new List<UnityAction<T0, T1>>();
         /// <summary>
         /// 事件方法总数
@@ -115,12 +112,11 @@ namespace BelbeRo
         {
             AddListener(call);
             nonPersistentListeners.Add(call);
-            nonPersistentListenersCount++;
         }
         public void RemoveNonPersistantListener(UnityAction<T0, T1> call)
         {
             RemoveListener(call);
-            nonPersistentListenersCount -= nonPersistentListeners.RemoveAll(c => c.Equals(call));
+            nonPersistentListeners.RemoveAll(c => c.Equals(call));
         }
     }
 }

@@ -379,13 +379,13 @@ namespace BelbeRo.Editor
 
         protected override DragAndDropVisualMode HandleDragAndDrop(DragAndDropArgs args)
         {
+            TreeViewItem draggedRow = DragAndDrop.GetGenericData("draggedItem") as TreeViewItem;
             // Only a row dragged from this tree carries a dragged item; a drag from elsewhere, such
             // as a project asset, is refused.
-            if (!(DragAndDrop.GetGenericData("draggedItem") is TreeViewItem))
+            if (draggedRow == null)
                 return DragAndDropVisualMode.Rejected;
             if (args.performDrop)
             {
-                TreeViewItem draggedRow = DragAndDrop.GetGenericData("draggedItem") as TreeViewItem;
                 switch (args.dragAndDropPosition)
                 {
                     case DragAndDropPosition.UponItem:

@@ -77,12 +77,8 @@ namespace BelbeRo.Editor
             var tar =action as Axis2DAction;
             // A raw axis dimension takes two rows and a button axis three. 40 covers the two 20-unit
             // header rows.
-            float height1 = 0;
-            float height2 = 0;
-
-            height1 = EditorGUIUtility.singleLineHeight * (tar.Horizontal.IsButtonAxis ? 3 : 2);
-
-            height2 = EditorGUIUtility.singleLineHeight * (tar.Vertical.IsButtonAxis ? 3 : 2);
+            float height1 = EditorGUIUtility.singleLineHeight * (tar.Horizontal.IsButtonAxis ? 3 : 2);
+            float height2 = EditorGUIUtility.singleLineHeight * (tar.Vertical.IsButtonAxis ? 3 : 2);
 
             return height1 + height2 + 40;
         }
